@@ -89,6 +89,7 @@ public class GameMasterAds : MonoBehaviour, IAdsListener
         LoadInterstitialFAN();
         InitAdmobNet();
         LoadBanner();
+        InitNotificationAlarm();
         StartCoroutine(RequestTaskGame());
     }
 
