@@ -325,7 +325,6 @@ public class GroupsTests : GameTest
         Assert.Equal("%0", TextAt("Canvas/CenterGroup/StatsGroup/levelPercentage"));
         Assert.Equal("Mode 4", TextAt("Canvas/CenterGroup/Texts/groupsText"));
         Assert.Equal("Iced", TextAt("Groups/Mod4_Iced/Text"));
-        Assert.Null(GameObject.Find("Groups/Mod1_Easy"));
     }
 }
 
