@@ -461,7 +461,8 @@ public class GameMasterAds : MonoBehaviour, IAdsListener
 
         interstitialAd.InterstitialAdDidClose = (delegate ()
         {
-            // Each close builds a new InterstitialAd for the next show.
+            // Each close disposes the shown InterstitialAd and builds a new one for the next show.
+            interstitialAd.Dispose();
             LoadInterstitialFAN();
         });
         // Initiate a request to load an ad.
@@ -510,7 +511,7 @@ public class GameMasterAds : MonoBehaviour, IAdsListener
             TASK_SCORE = new List<int>();
             TASK_SCORE_INSTALLID = new List<GameTask>();
             string androidId = StringUtils.GetUUIDAndroid();
-            var uwr = UnityWebRequest.Get(StringUtils.GAME_TASK);
+            using var uwr = UnityWebRequest.Get(StringUtils.GAME_TASK);
             uwr.SetRequestHeader("H-Offer-version", "1.0");
             uwr.SetRequestHeader("H-Offer-token", androidId);
             yield return uwr.SendWebRequest();

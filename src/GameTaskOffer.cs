@@ -48,7 +48,7 @@ public class GameTaskOffer : MonoBehaviour
         form.AddField("package_name", gameTask.package_name);
         form.AddField("task_id", gameTask.id);
         
-        UnityWebRequest uwr = UnityWebRequest.Post(StringUtils.GAME_TASK, form);
+        using UnityWebRequest uwr = UnityWebRequest.Post(StringUtils.GAME_TASK, form);
         uwr.SetRequestHeader("H-Offer-version", "1.0");
         uwr.SetRequestHeader("H-Offer-token", androidId);
         // Only a network failure stops here; a server error status still reaches the log.

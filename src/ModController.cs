@@ -71,8 +71,9 @@ public class ModController : MonoBehaviour
     public void checkLock()
     {
 
-        // Cleared first so a button dimmed by an earlier call does not stay dimmed.
+        // Cleared first so a button dimmed or ticked by an earlier call does not stay so.
         transform.GetComponent<CanvasGroup>().alpha = 1;
+        transform.Find("tick").gameObject.SetActive(false);
 
         if (LevelsManager.isModActive(mod))
         {

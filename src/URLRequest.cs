@@ -85,6 +85,10 @@ public class URLRequest
             {
                 CallBack("{\"success\":\"0\"}");
             }
+            if (TempObject != null)
+            {
+                GameObject.Destroy(TempObject);
+            }
         }
         else if (www.isDone)
         {
@@ -100,12 +104,12 @@ public class URLRequest
                 {
                     CallBack(s);
                 }
+            }
+            www.Dispose();
+            if (TempObject != null)
+            {
 
-                if (TempObject != null)
-                {
-
-                    GameObject.Destroy(TempObject);
-                }
+                GameObject.Destroy(TempObject);
             }
         }
         else
@@ -153,20 +157,34 @@ public class URLRequest
             {
                 CallBack(null);
             }
+            if (TempObject != null)
+            {
+                GameObject.Destroy(TempObject);
+            }
         }
         else if (www.isDone)
         {
             if (CallBack != null)
             {
-                // Fills the texture the caller passed in; the callback receives only a flag.
-                www.LoadImageIntoTexture(texture);
-                // "1" means loaded, and a timeout passes null.
-                CallBack("1");
-
-                if (TempObject != null)
+                if (!string.IsNullOrEmpty(www.error))
                 {
-                    GameObject.Destroy(TempObject);
+                    CallBack(null);
                 }
+                else
+                {
+                    // Fills the texture the caller passed in, if any; the callback receives only a flag.
+                    if (texture != null)
+                    {
+                        www.LoadImageIntoTexture(texture);
+                    }
+                    // "1" means loaded, and a timeout or a failed download passes null.
+                    CallBack("1");
+                }
+            }
+            www.Dispose();
+            if (TempObject != null)
+            {
+                GameObject.Destroy(TempObject);
             }
         }
         else

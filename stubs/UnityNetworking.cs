@@ -47,6 +47,8 @@ namespace UnityEngine
 
         public bool isDone => reply.IsCompleted;
         public string text => Encoding.UTF8.GetString(reply.Result.body);
+        // Null when the reply came with a success status.
+        public string error => reply.Result.code == 0 ? "Cannot connect to destination host" : reply.Result.code >= 400 ? reply.Result.code + " error" : null;
         public void LoadImageIntoTexture(Texture2D texture) => texture.data = reply.Result.body;
         public void Dispose() { }
     }
@@ -61,7 +63,7 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : System.IDisposable
     {
         readonly string url;
         readonly WWWForm form;
@@ -81,6 +83,7 @@ namespace UnityEngine.Networking
         public static UnityWebRequest Post(string uri, WWWForm formData) => new UnityWebRequest(uri, formData);
         public void SetRequestHeader(string name, string value) => headers[name] = value;
         public UnityWebRequestAsyncOperation SendWebRequest() => new UnityWebRequestAsyncOperation { task = Receive() };
+        public void Dispose() { }
 
         async Task Receive()
         {

@@ -380,9 +380,9 @@ public class URLRequestTests : GameTest
     }
 
     [Fact]
-    public void EmptyReplyAndTimeoutDeliverFailure()
+    public void EmptyReplyTimeoutAndFailedDownloadDeliverFailure()
     {
-        string empty = null, late = null;
+        string empty = null, late = null, loaded = "";
         URLRequest.Domain = Server.Url.TrimEnd('/');
         URLRequest.Post("api/game_tasks", new Dictionary<string, string> { { "package_name", Package }, { "task_id", "404" } }, reply => empty = reply);
         // Takes the connection and never answers.
@@ -394,6 +394,13 @@ public class URLRequestTests : GameTest
         silent.Stop();
         Assert.Equal("{\"success\":\"0\"}", empty);
         Assert.Equal("{\"success\":\"0\"}", late);
+
+        // Nothing listens there any more, so the download fails and the texture stays as it was.
+        Texture2D texture = new Texture2D(2, 2);
+        URLRequest.GetTexture("image", null, texture, reply => loaded = reply);
+        Frames(() => loaded != "");
+        Assert.Null(loaded);
+        Assert.Empty(texture.GetRawTextureData());
     }
 }
 
