@@ -85,10 +85,6 @@ public class URLRequest
             {
                 CallBack("{\"success\":\"0\"}");
             }
-            if (TempObject != null)
-            {
-                GameObject.Destroy(TempObject);
-            }
         }
         else if (www.isDone)
         {
@@ -106,15 +102,14 @@ public class URLRequest
                 }
             }
             www.Dispose();
-            if (TempObject != null)
-            {
-
-                GameObject.Destroy(TempObject);
-            }
         }
         else
         {
             CallBack("{\"success\":\"0\"}");
+        }
+        if (TempObject != null)
+        {
+            GameObject.Destroy(TempObject);
         }
     }
 
@@ -157,10 +152,6 @@ public class URLRequest
             {
                 CallBack(null);
             }
-            if (TempObject != null)
-            {
-                GameObject.Destroy(TempObject);
-            }
         }
         else if (www.isDone)
         {
@@ -182,14 +173,14 @@ public class URLRequest
                 }
             }
             www.Dispose();
-            if (TempObject != null)
-            {
-                GameObject.Destroy(TempObject);
-            }
         }
         else
         {
             CallBack(null);
+        }
+        if (TempObject != null)
+        {
+            GameObject.Destroy(TempObject);
         }
     }
 
