@@ -474,7 +474,7 @@ public class GameMasterAds : MonoBehaviour, IAdsListener
         AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject>("currentActivity");
 
-        AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager", new object[0]);
+        AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
         Debug.Log(" ********LaunchOtherApp ");
 
         AndroidJavaObject LaunchIntent = null;
@@ -531,22 +531,22 @@ public class GameMasterAds : MonoBehaviour, IAdsListener
                 // JsonUtility cannot parse a top-level array, so it is wrapped as a field:
                 // "[{...}]" becomes {"gameTasks":[{...}]}.
                 string jsonParser = "{\"gameTasks\":" + uwr.downloadHandler.text + "}";
-                GameTaskAPI GameTask = JsonUtility.FromJson<GameTaskAPI>(jsonParser);
+                GameTaskAPI gameTaskAPI = JsonUtility.FromJson<GameTaskAPI>(jsonParser);
 
                 // collect the open install tasks for this game
-                for (int i = 0; i < GameTask.gameTasks.Length; i++)
+                for (int i = 0; i < gameTaskAPI.gameTasks.Length; i++)
                 {
                    
                     // Keeps only tasks with status -1 for this game's package and of type 1.
-                    if (GameTask.gameTasks[i].status == -1
-                        && (GameTask.gameTasks[i].package_name == "com.allavel.game.lolo2018"))
+                    if (gameTaskAPI.gameTasks[i].status == -1
+                        && (gameTaskAPI.gameTasks[i].package_name == "com.allavel.game.lolo2018"))
                     {
-                        switch (GameTask.gameTasks[i].type)
+                        switch (gameTaskAPI.gameTasks[i].type)
                         {
                             case 1:
                             {
-                                TASK_SCORE.Add(GameTask.gameTasks[i].value);
-                                    TASK_SCORE_INSTALLID.Add(GameTask.gameTasks[i]);
+                                TASK_SCORE.Add(gameTaskAPI.gameTasks[i].value);
+                                    TASK_SCORE_INSTALLID.Add(gameTaskAPI.gameTasks[i]);
                                     break;
                             }
                             default:
