@@ -22,22 +22,19 @@ public class URLRequest
     public static void Post(string URL, Dictionary<string, string> Data, WWWCallBack CallBack = null, WWWErrorCallBack ErrorCallBack = null)
     {
         GameObject tempObj = new GameObject("url_" + URL);
-        MonoBehaviourEmpty gf = tempObj.AddComponent<MonoBehaviourEmpty>();
-        gf.StartCoroutine(IRequest(URL, Data, CallBack, tempObj));
+        tempObj.AddComponent<MonoBehaviourEmpty>().StartCoroutine(IRequest(URL, Data, CallBack, tempObj));
     }
 
     public static void Get(string URL, WWWCallBack CallBack = null, WWWErrorCallBack ErrorCallBack = null)
     {
         GameObject tempObj = new GameObject("Co-routine (GET)");
-        MonoBehaviourEmpty gf = tempObj.AddComponent<MonoBehaviourEmpty>();
-        gf.StartCoroutine(IRequest(URL, null, CallBack, tempObj));
+        tempObj.AddComponent<MonoBehaviourEmpty>().StartCoroutine(IRequest(URL, null, CallBack, tempObj));
     }
 
     public static void GetTexture(string URL, Dictionary<string, string> Data, Texture2D texture = null, WWWCallBack CallBack = null, WWWErrorCallBack ErrorCallBack = null)
     {
         GameObject tempObj = new GameObject("Co-routine (Texture)");
-        MonoBehaviourEmpty gf = tempObj.AddComponent<MonoBehaviourEmpty>();
-        gf.StartCoroutine(IRequestTexture(URL, Data, CallBack, tempObj, texture));
+        tempObj.AddComponent<MonoBehaviourEmpty>().StartCoroutine(IRequestTexture(URL, Data, CallBack, tempObj, texture));
     }
 
     /// <summary>
